@@ -78,6 +78,7 @@ namespace NativeHost
              _errorFilePath = Path.Combine(
                 Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                 "Obrotia", "AntiBrowserSpy", ErrorFileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(_errorFilePath));
 
             _webServerAddress = GetConnectionStringByName("WebServerAddress", "http://localhost:60025");
         }

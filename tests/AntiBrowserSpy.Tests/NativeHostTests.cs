@@ -9,13 +9,13 @@ using Xunit;
 
 namespace AntiBrowserSpy.Tests
 {
-    [Collection("Machine")]
-    public class NativeHostTests : IDisposable
+    public class NativeHostTests : MachineTest
     {
         private const string Key = "SettingKeyFirstTimeInstallDate";
 
-        public void Dispose()
+        public override void Dispose()
         {
+            base.Dispose();
             using (var key = Registry.LocalMachine.OpenSubKey(@"Software\AntiBrowserSpy", true))
                 key?.DeleteValue(Key, false);
         }

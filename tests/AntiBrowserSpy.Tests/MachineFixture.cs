@@ -7,8 +7,8 @@ using Xunit;
 namespace AntiBrowserSpy.Tests
 {
     /// <summary>
-    /// Points the user's folders (and with HOME the current user's registry under Mono) at a fresh
-    /// temporary folder, and removes it afterwards.
+    /// Points the user's folders and, under Mono, both registry hives (HOME, MONO_REGISTRY_PATH)
+    /// at a fresh temporary folder, and removes it afterwards.
     /// </summary>
     public class MachineFixture : IDisposable
     {
@@ -19,6 +19,7 @@ namespace AntiBrowserSpy.Tests
             Root = Path.Combine(Path.GetTempPath(), "abs-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("HOME", Root);
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "machine"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
         }
@@ -36,7 +37,7 @@ namespace AntiBrowserSpy.Tests
 
     /// <summary>
     /// Base of the tests that make browser folders, registry entries or processes: removes the
-    /// folders and the current user's Software key after each test.
+    /// folders and the Software keys of both hives after each test.
     /// </summary>
     [Collection("Machine")]
     public abstract class MachineTest : IDisposable
@@ -110,6 +111,7 @@ namespace AntiBrowserSpy.Tests
                     Directory.Delete(folder, true);
             }
             Registry.CurrentUser.DeleteSubKeyTree("Software", false);
+            Registry.LocalMachine.DeleteSubKeyTree("Software", false);
         }
     }
 }

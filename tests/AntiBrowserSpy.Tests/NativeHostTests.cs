@@ -13,13 +13,6 @@ namespace AntiBrowserSpy.Tests
     {
         private const string Key = "SettingKeyFirstTimeInstallDate";
 
-        public override void Dispose()
-        {
-            base.Dispose();
-            using (var key = Registry.LocalMachine.OpenSubKey(@"Software\AntiBrowserSpy", true))
-                key?.DeleteValue(Key, false);
-        }
-
         private static byte[] Frame(string message)
         {
             var body = Encoding.UTF8.GetBytes(message);
@@ -71,7 +64,6 @@ namespace AntiBrowserSpy.Tests
         [Fact]
         public void UnlockWithoutInstallDateRepliesMinusOne()
         {
-            Dispose();
             Assert.Contains("\"message\": -1 }", Reply(Run(Frame("{\"action\":\"unlock\"}"))));
         }
 

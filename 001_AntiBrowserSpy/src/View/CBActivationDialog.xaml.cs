@@ -123,20 +123,33 @@ namespace AntiBrowserSpy.View
             this.Close();
         }
 
+        /// <summary>
+        /// True when the licence file that SaveLicense writes exists and was written on this
+        /// machine.
+        /// </summary>
+        public static bool IsLicenseValid()
+        {
+            var targetFile = AbSettings.G.GetLocalAppDataPath() + ".cblicense";
+            return File.Exists(targetFile) && File.ReadAllText(targetFile) == GetMachineHash();
+        }
+
+        private static string GetMachineHash()
+        {
+            var sha256 = new SHA256Managed();
+
+            var hash = sha256.ComputeHash(Encoding.ASCII.GetBytes(Environment.MachineName), 0,
+                Encoding.ASCII.GetByteCount(Environment.MachineName));
+
+            return hash.Aggregate(string.Empty, (current, bit) => current + bit.ToString("x2"));
+        }
+
         private static void SaveLicense()
         {
             var targetFile = AbSettings.G.GetLocalAppDataPath() + ".cblicense";
 
             if (!File.Exists(targetFile))
             {
-                var sha256 = new SHA256Managed();
-
-                var hash = sha256.ComputeHash(Encoding.ASCII.GetBytes(Environment.MachineName), 0,
-                    Encoding.ASCII.GetByteCount(Environment.MachineName));
-
-                var result = hash.Aggregate(string.Empty, (current, bit) => current + bit.ToString("x2"));
-
-                File.WriteAllText(targetFile, result);
+                File.WriteAllText(targetFile, GetMachineHash());
             }
         }
 

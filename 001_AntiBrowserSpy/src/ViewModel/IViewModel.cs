@@ -2,6 +2,13 @@ using System.ComponentModel;
 
 namespace AntiBrowserSpy.ViewModel
 {
+  /// <summary>
+  /// Marks every view model of the program.
+  /// </summary>
+  public interface IViewModel
+  {
+  }
+
   public interface IViewModel<TModel> : IViewModel, INotifyPropertyChanged
   {
     /// <summary>

@@ -47,13 +47,13 @@ namespace AntiBrowserSpy.Converters
 						Color = Brushes.Black,
 						MouseOverColor = Brushes.Black
 					};
-				case BrowserType.IExplore:
+				case BrowserType.IE:
 					return new AntiBrowserSpyResources.Controls.Icons.IE
 					{
 						Color = Brushes.Black,
 						MouseOverColor = Brushes.Black
 					};
-				case BrowserType.MicrosoftEdge:
+				case BrowserType.Edge:
 					return new AntiBrowserSpyResources.Controls.Icons.Edge
 					{
 						Color = Brushes.Black,
@@ -71,7 +71,7 @@ namespace AntiBrowserSpy.Converters
 						Color = Brushes.Black,
 						MouseOverColor = Brushes.Black
 					};
-				case BrowserType.TelekomBrowser:
+				case BrowserType.Telekom:
 					return new AntiBrowserSpyResources.Controls.Icons.Telekom
 					{
 						Color = Brushes.Black,

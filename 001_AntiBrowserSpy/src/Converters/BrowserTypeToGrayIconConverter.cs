@@ -47,7 +47,7 @@ namespace AntiBrowserSpy.Converters
                         Color = Brushes.LightGray,
                         MouseOverColor = Brushes.LightGray
                     };
-                case BrowserType.Internet_Explorer:
+                case BrowserType.IE:
                     return new IE()
                     {
                         Color = Brushes.LightGray,
@@ -71,7 +71,7 @@ namespace AntiBrowserSpy.Converters
                         Color = Brushes.LightGray,
                         MouseOverColor = Brushes.LightGray
                     };
-                case BrowserType.Telekom_Browser:
+                case BrowserType.Telekom:
                     return new Telekom()
                     {
                         Color = Brushes.LightGray,

@@ -69,10 +69,10 @@ namespace AntiBrowserSpy.Converters
 				case BrowserType.Chrome:
 					path = Fe.FindResource("subnav_chrome").ToString();
 					break;
-				case BrowserType.IExplore:
+				case BrowserType.IE:
 					path = Fe.FindResource("subnav_ie").ToString();
 					break;
-				case BrowserType.MicrosoftEdge:
+				case BrowserType.Edge:
 					path = Fe.FindResource("subnav_edge").ToString();
 					break;
 				case BrowserType.Safari:
@@ -81,7 +81,7 @@ namespace AntiBrowserSpy.Converters
 				case BrowserType.Opera:
 					path = Fe.FindResource("subnav_opera").ToString();
 					break;
-				case BrowserType.TelekomBrowser:
+				case BrowserType.Telekom:
 					path = Fe.FindResource("subnav_telekom").ToString();
 					break;
 			}
@@ -104,10 +104,10 @@ namespace AntiBrowserSpy.Converters
 				case BrowserType.Chrome:
 					path = Fe.FindResource("subnav_chrome_white").ToString();
 					break;
-				case BrowserType.IExplore:
+				case BrowserType.IE:
 					path = Fe.FindResource("subnav_ie_white").ToString();
 					break;
-				case BrowserType.MicrosoftEdge:
+				case BrowserType.Edge:
 					path = Fe.FindResource("subnav_edge_white").ToString();
 					break;
 				case BrowserType.Safari:
@@ -116,7 +116,7 @@ namespace AntiBrowserSpy.Converters
 				case BrowserType.Opera:
 					path = Fe.FindResource("subnav_opera_white").ToString();
 					break;
-				case BrowserType.TelekomBrowser:
+				case BrowserType.Telekom:
 					path = Fe.FindResource("subnav_telekom_white").ToString();
 					break;
 			}
@@ -139,10 +139,10 @@ namespace AntiBrowserSpy.Converters
 				case BrowserType.Chrome:
 					path = Fe.FindResource("subnav_chrome_passiv").ToString();
 					break;
-				case BrowserType.IExplore:
+				case BrowserType.IE:
 					path = Fe.FindResource("subnav_ie_passiv").ToString();
 					break;
-				case BrowserType.MicrosoftEdge:
+				case BrowserType.Edge:
 					path = Fe.FindResource("subnav_edge_passiv").ToString();
 					break;
 				case BrowserType.Safari:
@@ -151,8 +151,8 @@ namespace AntiBrowserSpy.Converters
 				case BrowserType.Opera:
 					path = Fe.FindResource("subnav_opera_passiv").ToString();
 					break;
-				case BrowserType.TelekomBrowser:
-					path = Fe.FindResource("subnav_edge_passiv").ToString();
+				case BrowserType.Telekom:
+					path = Fe.FindResource("subnav_telekom_passiv").ToString();
 					break;
 			}
 

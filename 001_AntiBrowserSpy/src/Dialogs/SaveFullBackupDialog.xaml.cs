@@ -49,8 +49,8 @@ namespace AntiBrowserSpy.Dialogs
         {
             if (Password1 != Password2 || (String.IsNullOrEmpty(Password1.Trim()) && Password1.Trim() != Password1))
             {
-                passwordBox1.Background = (Brush)FindResource("ABS_Red");
-                passwordBox2.Background = (Brush)FindResource("ABS_Red");
+                passwordBox1.Background = (Brush)FindResource("AbsRed");
+                passwordBox2.Background = (Brush)FindResource("AbsRed");
                 ActualPassword = null;
             }
             else if(String.IsNullOrEmpty(Password1))
@@ -61,8 +61,8 @@ namespace AntiBrowserSpy.Dialogs
             }
             else
             {
-                passwordBox1.Background = (Brush)FindResource("ABS_Green");
-                passwordBox2.Background = (Brush)FindResource("ABS_Green");
+                passwordBox1.Background = (Brush)FindResource("AbsGreen");
+                passwordBox2.Background = (Brush)FindResource("AbsGreen");
                 ActualPassword = Password1;
             }
         }

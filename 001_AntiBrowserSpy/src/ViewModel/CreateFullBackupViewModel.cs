@@ -33,7 +33,7 @@ namespace AntiBrowserSpy.ViewModel
         {
             BrowserViewModels =
                 new ObservableCollection<BrowserViewModel>(
-                    AntiBrowserSpyViewModel.Instance.BrowserViewModels.Where(x => x.IsInstalled && x.BrowserType != BrowserType.EdgeBrowser));
+                    AntiBrowserSpyViewModel.Instance.BrowserViewModels.Where(x => x.IsInstalled && x.BrowserType != BrowserType.Edge));
 
             BackupOptions = new Dictionary<BrowserType, bool>();
 

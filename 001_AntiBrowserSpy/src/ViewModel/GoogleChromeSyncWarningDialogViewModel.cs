@@ -54,7 +54,7 @@ namespace AntiBrowserSpy.ViewModel
             var browser = EntityManager.Instance.GetBrowserByType(BrowserType.Chrome);
 
             foreach (var profile in browser.Profiles)
-                SettingManager.SetBrowserSetting(profile, SettingType.ChromePrefSyncEnabled, false, false);
+                SettingManager.SetBrowserSetting(profile, SettingType.EnablePreferenceSync, false, false);
 
             DialogResult = true;
         }

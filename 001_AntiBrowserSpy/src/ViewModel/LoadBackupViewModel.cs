@@ -103,8 +103,8 @@ namespace AntiBrowserSpy.ViewModel
                 // Profiles, Other and the legacy Edge browser are never restored, so for them the
                 // result is always false.
                 if (_browserType != BrowserType.Profiles &&
-                    _browserType != BrowserType.Other &&
-                    _browserType != BrowserType.EdgeBrowser)
+                    _browserType != BrowserType.Others &&
+                    _browserType != BrowserType.Edge)
                 {
                     try
                     {

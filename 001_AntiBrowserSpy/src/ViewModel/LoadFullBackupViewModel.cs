@@ -117,12 +117,12 @@ namespace AntiBrowserSpy.ViewModel
 
             if (inst.CbIe.IsChecked.Value)
             {
-                browserList.Add(BrowserType.InternetExplorer);
+                browserList.Add(BrowserType.IE);
             }
 
             if (inst.CbOpera.IsChecked.Value)
             {
-                browserList.Add(BrowserType.OperaBrowser);
+                browserList.Add(BrowserType.Opera);
             }
 
             if (inst.CbSafari.IsChecked.Value)
@@ -136,7 +136,7 @@ namespace AntiBrowserSpy.ViewModel
             }
             if (inst.CbEdgeChromium.IsChecked.Value)
             {
-                browserList.Add(BrowserType.EdgeChromiumBrowser);
+                browserList.Add(BrowserType.EdgeChromium);
             }
 
             return browserList;

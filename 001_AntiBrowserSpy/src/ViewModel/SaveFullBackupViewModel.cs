@@ -6,7 +6,6 @@ using AntiBrowserSpyLibrary.Utils;
 using AntiBrowserSpyLibrary.Entities;
 using System.ComponentModel;
 using AntiBrowserSpyLibrary.Backup;
-using AntiBrowserSpy.Scan;
 using AntiBrowserSpy.Dialogs;
 using AntiBrowserSpy.View;
 

@@ -47,7 +47,7 @@ namespace AntiBrowserSpy.ViewModel
 
                     // The legacy Edge browser is left out here, as it is on the full backup
                     // screen.
-                    foreach (var entity in EntityManager.Instance.Browser.Where(x => x.IsInstalled && x.BrowserType != BrowserType.EdgeBrowser))
+                    foreach (var entity in EntityManager.Instance.Browser.Where(x => x.IsInstalled && x.BrowserType != BrowserType.Edge))
                     {
                         _browserListHelpers.Add(new BrowserListHelper(entity));
                     }

@@ -191,7 +191,7 @@ namespace AntiBrowserSpy.ViewModel
             this.InitCommands();
             this.InitListener();
 
-            this.WindowsXPDetected = AbCommons.WindowsVersionInfo.Version == AbCommons.WindowsVersion.XP;
+            this.WindowsXPDetected = AbCommons.WindowsVersionInfo.Version == AbCommons.WindowsVersion.WindowsXP;
             // When a task already exists, the page is filled from it. TaskActive also disables
             // creation and enables deletion.
             this.TaskActive = ScheduleManager.IsCleanupTaskActive();
@@ -272,7 +272,7 @@ namespace AntiBrowserSpy.ViewModel
                     this.Model.TimeInterval.RadioButtonOnStartup.IsChecked = true;
                     break;
 
-                case TimeContainerType.Day:
+                case TimeContainerType.Daily:
                     // The Daily radio button is checked first, so the work-day choice and the
                     // values below are set on an active daily section.
                     this.Model.TimeInterval.RadioButtonDaily.IsChecked = true;
@@ -296,7 +296,7 @@ namespace AntiBrowserSpy.ViewModel
 
                     break;
 
-                case TimeContainerType.Week:
+                case TimeContainerType.Weekly:
                     this.Model.TimeInterval.RadioButtonWeekly.IsChecked = true;
 
                     WeeklyContainer weeklyContainer = timeContainer as WeeklyContainer;
@@ -372,7 +372,7 @@ namespace AntiBrowserSpy.ViewModel
              // A weekly schedule needs at least one day. A null Days list on a weekly container
              // would throw here.
              bool timingOk = this.TimeContainer != null
-                            && (this.TimeContainer.Type != TimeContainerType.Week ||
+                            && (this.TimeContainer.Type != TimeContainerType.Weekly ||
                                 ((WeeklyContainer)this.TimeContainer).Days.Count > 0);
             // Creation is blocked while a task exists. Only one cleanup task is managed at a time.
             return this.BrowserTypeList.Count > 0 && this.CleaningOptionsList.Count > 0 && !this.TaskActive && timingOk;

@@ -172,7 +172,7 @@ namespace AntiBrowserSpy.ViewModel
 
         /// <summary>
         /// Unpacks the archive and reads the format version 1 description first, then version 2. It
-        /// returns Unknown if the file is missing or neither can be read, Success or Unsuccessful
+        /// returns Unknown if the file is missing or neither can be read, Success or Error
         /// from the dialog, and Unknown if the dialog gives no result.
         /// </summary>
         public LoadBackupResult LoadFullBackup(BackupFile backupFile)
@@ -202,7 +202,7 @@ namespace AntiBrowserSpy.ViewModel
             LoadFullBackupDialog ld = new LoadFullBackupDialog(backupFile);
             var resultDialog = ld.ShowDialog();
             if (resultDialog.HasValue)
-                result = resultDialog.Value ? LoadBackupResult.Success : LoadBackupResult.Unsuccessful;
+                result = resultDialog.Value ? LoadBackupResult.Success : LoadBackupResult.Error;
             return result;
         }
 
@@ -257,7 +257,7 @@ namespace AntiBrowserSpy.ViewModel
 
                         LoadBackupDialog ld = new LoadBackupDialog(browserType, backupFile);
                         bool? resultDialog = ld.ShowDialog();
-                        result = resultDialog.HasValue && resultDialog.Value ? LoadBackupResult.Success : LoadBackupResult.Unsuccessful;
+                        result = resultDialog.HasValue && resultDialog.Value ? LoadBackupResult.Success : LoadBackupResult.Error;
                         break;
                     }
                 }
@@ -299,7 +299,7 @@ namespace AntiBrowserSpy.ViewModel
                             browserObjectV2.BrowserName = currentBrowserModel.Name;
                             LoadBackupDialog ld = new LoadBackupDialog(browserType, backupFile);
                             bool? resultDialog = ld.ShowDialog();
-                            result = resultDialog.HasValue && resultDialog.Value ? LoadBackupResult.Success : LoadBackupResult.Unsuccessful;
+                            result = resultDialog.HasValue && resultDialog.Value ? LoadBackupResult.Success : LoadBackupResult.Error;
                             break;
                         }
                     }

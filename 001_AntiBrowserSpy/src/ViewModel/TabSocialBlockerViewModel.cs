@@ -5,7 +5,6 @@ using System.Windows.Input;
 using AbSettings;
 using AntiBrowserSpy.Dialogs;
 using AntiBrowserSpy.View;
-using AntiBrowserSpyLibrary.ExtensionMethods;
 using AntiBrowserSpyLibrary.Manager;
 using AntiBrowserSpyLibrary.SocialBlock;
 using AntiBrowserSpyLibrary.Utils;
@@ -57,7 +56,7 @@ namespace AntiBrowserSpy.ViewModel
                 case BrowserType.Firefox:
                     message = AbSettings.G.Language.GetEntry("BrowserRestartNotice_Firefox");
                     break;
-                case BrowserType.Internet_Explorer:
+                case BrowserType.IE:
                     message = AbSettings.G.Language.GetEntry("BrowserRestartNotice_IE");
                     break;
             }
@@ -106,7 +105,7 @@ namespace AntiBrowserSpy.ViewModel
                 var oldActiveStatus = socialBlockAddon.CurrentValue;
 
                 // Blacklist prüfen bei einem Internet Explorer
-                if (!oldActiveStatus && browserType == BrowserType.Internet_Explorer)
+                if (!oldActiveStatus && browserType == BrowserType.IE)
                 {
                     // Only for IE. If the blacklist dialog returns false, the toggle is skipped; a
                     // null result keeps the default of true.

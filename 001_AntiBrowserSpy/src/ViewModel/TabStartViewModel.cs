@@ -164,7 +164,7 @@ namespace AntiBrowserSpy.ViewModel
             {
                 List<BrowserType> types = new List<BrowserType>();
                 types.Add(BrowserType.Opera);
-                types.Add(BrowserType.GoogleChrome);
+                types.Add(BrowserType.Chrome);
                 foreach (BrowserType type in types)
                 {
                     // Display a warning if preference sync is enabled in one of the profiles,

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using AbSettings;
-using AbSettings.Helper;
-using AbSettings.Language;
 using AntiBrowserSpyLibrary.BrowserMask;
 using AntiBrowserSpyLibrary.Manager;
 using AntiBrowserSpyLibrary.Utils;
@@ -324,8 +322,7 @@ namespace BrowserMask.ViewModel.SettingViewModels
                 return;
             }
 
-            // "hh" is the 12-hour clock without AM or PM, so 14:05:09 shows as 02:05:09.
-            var item = new ActionItem(type, DateTime.Now.ToString("hh:mm:ss") + " " + text, GetIconForBrowserType(type));
+            var item = new ActionItem(type, DateTime.Now.ToString("HH:mm:ss") + " " + text, GetIconForBrowserType(type));
             // Inserting at index 0 keeps the newest event at the top.
             Items.Insert(0, item);
         }

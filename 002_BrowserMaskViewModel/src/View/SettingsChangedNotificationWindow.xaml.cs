@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace BrowserMask.View
+{
+    public partial class SettingsChangedNotificationWindow : Window
+    {
+        public SettingsChangedNotificationWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

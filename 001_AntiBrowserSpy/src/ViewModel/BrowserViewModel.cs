@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Windows.Input;
+using AbSettings;
+using AntiBrowserSpy.Dialogs;
+using AntiBrowserSpyLibrary.Cleaning.Helper;
 using AntiBrowserSpyLibrary.Entities;
 using AntiBrowserSpyLibrary.Manager;
 using AntiBrowserSpyLibrary.Setting;
@@ -10,7 +14,8 @@ namespace AntiBrowserSpy.ViewModel
 {
     /// <summary>
     /// One browser for the tabs and pages: its running state (polled every two seconds), its
-    /// settings merged across profiles and its counts of wrong settings and pending cleaning.
+    /// settings merged across profiles and its counts of wrong settings and pending cleaning; the
+    /// commands and cleaning options of its settings and cleaning pages.
     /// </summary>
     public class BrowserViewModel : ViewModelBase<BrowserEntity>
     {
@@ -31,7 +36,30 @@ namespace AntiBrowserSpy.ViewModel
             UpdateMergedBrowserSettings();
             RefreshWrongSettingsCount();
             RefreshCleaningCount();
+            SetToPreferredCommand = new RelayCommand(SetToPreferred);
+            ShowDescriptionCommand = new RelayCommand(ShowDescription);
+            CleanCommand = new RelayCommand(Clean);
+            // The checks are stored per browser and type; a changed check changes the count.
+            CleaningOptions = CleaningManager.GetCleaningTypes(BrowserType)
+                .Select(x => new CleaningListHelper(x) { IsChecked = CleaningManager.IsCleaningTypeChecked(BrowserType, x) }).ToList();
+            foreach (var option in CleaningOptions)
+            {
+                option.PropertyChanged += (sender, e) =>
+                {
+                    CleaningManager.SetCleaningTypeChecked(BrowserType, option.BrowserCleaningType, option.IsChecked);
+                    RefreshCleaningCount();
+                };
+            }
         }
+
+        public ICommand SetToPreferredCommand { get; private set; }
+
+        /// <summary>Shows the description of the setting given as parameter.</summary>
+        public ICommand ShowDescriptionCommand { get; private set; }
+
+        public ICommand CleanCommand { get; private set; }
+
+        public List<CleaningListHelper> CleaningOptions { get; private set; }
 
         public string Name
         {
@@ -94,6 +122,14 @@ namespace AntiBrowserSpy.ViewModel
         public void UpdateMergedBrowserSettings()
         {
             MergedSettings = MergedBrowserSetting.GetMergedSettings(Model);
+            foreach (var setting in MergedSettings)
+            {
+                setting.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == "CurrentValue")
+                        RefreshWrongSettingsCount();
+                };
+            }
         }
 
         public void RefreshWrongSettingsCount()
@@ -104,6 +140,29 @@ namespace AntiBrowserSpy.ViewModel
         public void RefreshCleaningCount()
         {
             CleaningCount = CleaningManager.GetCleaningCount(Model);
+        }
+
+        private void SetToPreferred(object obj)
+        {
+            Model.SetSettingsToPreferred();
+            UpdateMergedBrowserSettings();
+            RefreshWrongSettingsCount();
+        }
+
+        private static void ShowDescription(object obj)
+        {
+            var setting = (SettingBase)obj;
+            var dialog = new SettingDescriptionDialog();
+            dialog.ChangeTitle(G.Language.GetEntry(setting.Title));
+            dialog.ChangeMessage(G.Language.GetEntry(setting.Description));
+            dialog.ShowDialog();
+        }
+
+        /// <summary>Deletes the data of the checked types in every profile.</summary>
+        private void Clean(object obj)
+        {
+            CleaningManager.CleanBrowser(Model, CleaningOptions.Where(x => x.IsChecked).Select(x => x.BrowserCleaningType));
+            RefreshCleaningCount();
         }
     }
 }

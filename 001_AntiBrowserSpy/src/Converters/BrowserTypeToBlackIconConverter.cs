@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
+using AntiBrowserSpy.Utils;
 using AntiBrowserSpyLibrary.Utils;
 
 namespace AntiBrowserSpy.Converters
@@ -78,9 +79,9 @@ namespace AntiBrowserSpy.Converters
 						MouseOverColor = Brushes.Black
 					};
 				default:
-					// Unlike the menu-image converter, an unlisted browser type throws here
-					// instead of returning null.
-					throw new ArgumentOutOfRangeException();
+					// The other Chromium-family browsers (listed in the full backup) get the icon
+					// BaseIconHelper gives them.
+					return BaseIconHelper.GetBaseIcon((BrowserType)value, Brushes.Black, Brushes.Black);
 			}
 		}
 

@@ -25,6 +25,7 @@ namespace AntiBrowserSpy.Dialogs
                 AbSettings.G.log("Could not get folder name for backup file: " + file);
             }
             InitializeComponent();
+            TextContent.Text = AbSettings.G.Language.GetEntry("BackupSuccessful", file);
             OpenFolderCommand = new RelayCommand(OpenFolder);
             // Wired after InitializeComponent, which creates OpenFolderButton.
             OpenFolderButton.Command = OpenFolderCommand;

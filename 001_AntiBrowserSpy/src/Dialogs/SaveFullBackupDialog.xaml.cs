@@ -24,7 +24,7 @@ namespace AntiBrowserSpy.Dialogs
             InitializeComponent();
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
-                DataContext = new ViewModel.SaveFullBackupViewModel();
+                DataContext = new ViewModel.CreateFullBackupViewModel();
                 this.passwordBox1.PasswordChanged += new RoutedEventHandler(PasswordChanged1);
                 this.passwordBox2.PasswordChanged += new RoutedEventHandler(PasswordChanged2);
             }

@@ -115,7 +115,7 @@ namespace AntiBrowserSpy.ViewModel
             {
                 // The dialog is closed before the backup starts; progress is shown on the main
                 // window instead.
-                CreateFullBackupDialog.CreateFullBackup.DialogResult = true;
+                SaveFullBackupDialog.SaveFullBackup.DialogResult = true;
 
                 MainWindow.Handle.ToggleProgressBar(true);
 
@@ -126,7 +126,7 @@ namespace AntiBrowserSpy.ViewModel
                 bgWorker.DoWork += DoWork;
                 // Entities, target path and password travel as one tuple because the worker takes
                 // a single argument; DoWork unpacks them in the same order.
-                bgWorker.RunWorkerAsync(new Tuple<List<BrowserEntity>, string, string>(entities, newBackupFile, CreateFullBackupDialog.ActualPassword));
+                bgWorker.RunWorkerAsync(new Tuple<List<BrowserEntity>, string, string>(entities, newBackupFile, SaveFullBackupDialog.ActualPassword));
 
 
             }
@@ -152,6 +152,7 @@ namespace AntiBrowserSpy.ViewModel
             var args = (Tuple<bool, string>)e.Result;
             if (args.Item1)
             {
+                AntiBrowserSpyViewModel.Instance.ProgressStatusViewModel.CalculateTabStartSettingStatus();
                 var bsd = new BackupSuccessfulDialog(args.Item2);
                 bsd.ShowDialog();
 

@@ -311,7 +311,7 @@ namespace AntiBrowserSpy.ViewModel
         
         private static void CreateCompleteBackup(object obj)
         {
-            CreateFullBackupDialog dialog = new CreateFullBackupDialog();
+            SaveFullBackupDialog dialog = new SaveFullBackupDialog();
             dialog.ShowDialog();
         }
 

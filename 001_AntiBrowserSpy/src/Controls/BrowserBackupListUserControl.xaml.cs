@@ -1,0 +1,10 @@
+namespace AntiBrowserSpy.Controls
+{
+    public partial class BrowserBackupListUserControl
+    {
+        public BrowserBackupListUserControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -70,8 +70,8 @@ namespace AntiBrowserSpy.ViewModel
         {
             get
             {
-                // Every read pushes the stored container back into the page model before returning
-                // it, so the getter has a side effect on the page.
+                // Every read copies the values the page's controls show into the stored container
+                // before returning it, so the user's edits reach the task.
                 if (_timeContainer != null)
                 {
                     Model.SetContainerData(_timeContainer);

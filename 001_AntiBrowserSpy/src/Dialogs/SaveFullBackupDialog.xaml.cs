@@ -21,6 +21,8 @@ namespace AntiBrowserSpy.Dialogs
         public SaveFullBackupDialog()
         {
             Owner = MainWindow.Handle;
+            // A new dialog starts without a password, so an earlier one is not reused.
+            ActualPassword = null;
             InitializeComponent();
             if (!DesignerProperties.GetIsInDesignMode(this))
             {

@@ -46,6 +46,7 @@ namespace AntiBrowserSpy.ViewModel
 
             if (string.IsNullOrWhiteSpace(ofd.FileName) || !File.Exists(ofd.FileName))
                 return;
+            G.Sk.SetEntry("LastUsedDirecoryForBBU", Path.GetDirectoryName(ofd.FileName));
 
             BackupFile backupFile = new BackupFile();
             backupFile.FileName = ofd.FileName;

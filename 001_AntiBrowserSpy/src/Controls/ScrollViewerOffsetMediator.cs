@@ -134,8 +134,8 @@ namespace AntiBrowserSpy.Controls
             var mediator = (ScrollViewerOffsetMediator) o;
             var scrollViewer = mediator.ScrollViewer;
             if (scrollViewer == null) return;
-            // This is the property the scroll commands animate. Each animated fraction is scaled
-            // by the current ScrollableWidth, so 0.25 of 1200 scrolls to 300.
+            // This is the property the Left and Right commands animate. Each animated fraction is
+            // scaled by the current ScrollableWidth, so 0.25 of 1200 scrolls to 300.
             scrollViewer.ScrollToHorizontalOffset((double) e.NewValue*scrollViewer.ScrollableWidth);
         }
 
@@ -419,7 +419,8 @@ namespace AntiBrowserSpy.Controls
             // A new animation on the same property replaces a running one. Because From is read
             // from the viewer's live offset, a click during an animation continues from where the
             // view currently is. No Duration is set, so the WPF default of one second applies.
-            BeginAnimation(ScrollableWidthMultiplierProperty, animation);
+            BeginAnimation(direction == ScrollDirection.Up || direction == ScrollDirection.Down
+                ? ScrollableHeightMultiplierProperty : ScrollableWidthMultiplierProperty, animation);
         }
 
         #endregion

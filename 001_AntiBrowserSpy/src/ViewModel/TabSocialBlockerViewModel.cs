@@ -93,13 +93,13 @@ namespace AntiBrowserSpy.ViewModel
                 var browserType = (BrowserType) obj;
                 var doCompleteSocialBlock = true;
 
-                MainWindow.Handle.ToggleProgressBar(true);
-
                 // SocialBlockAddon holen
-                var socialBlockAddon = Model.SocialBlockAddons.FirstOrDefault(x => x.BrowserType == browserType);
+                var socialBlockAddon = Model.TabBrowserProtectionViewModel.SocialBlockAddons.FirstOrDefault(x => x.BrowserType == browserType);
 
                 if (socialBlockAddon == null)
                     return;
+
+                MainWindow.Handle.ToggleProgressBar(true);
 
                 // SocialBlock Active-Status merken
                 var oldActiveStatus = socialBlockAddon.CurrentValue;
@@ -148,6 +148,7 @@ namespace AntiBrowserSpy.ViewModel
             {
                 AbSettings.G.log("Error while toggle social block addon.");
                 AbSettings.G.log(ex);
+                MainWindow.Handle.ToggleProgressBar(false);
             }
         }
     }

@@ -20,7 +20,7 @@ namespace AntiBrowserSpy.Controls.Tabs
 		{
 			// The ScrollViewer exists only once the template is applied. Each Loaded replaces the
 			// stored reference.
-			AntiBrowserSpyViewModel.Instance.TabSocialBlockerViewModel.ScrollViewer = sender as ScrollViewer;
+			AntiBrowserSpyViewModel.Instance.TabBrowserProtectionViewModel.ScrollViewer = sender as ScrollViewer;
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
+using AntiBrowserSpy.Utils;
 using AntiBrowserSpyLibrary.Utils;
 using AntiBrowserSpyResources.Controls.Icons;
 using System.Windows.Media;
@@ -78,9 +79,9 @@ namespace AntiBrowserSpy.Converters
                         MouseOverColor = Brushes.LightGray
                     };
 
-                // An enum value without an icon here throws.
+                // The other Chromium-family browsers get the icon BaseIconHelper gives them.
                 default:
-                    throw new ArgumentOutOfRangeException();
+                    return BaseIconHelper.GetBaseIcon((BrowserType) value, Brushes.LightGray, Brushes.LightGray);
             }
         }
 

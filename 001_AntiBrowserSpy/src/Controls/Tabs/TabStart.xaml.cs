@@ -10,7 +10,7 @@ namespace AntiBrowserSpy.Controls.Tabs
             InitializeComponent();
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
-            DataContext = AntiBrowserSpyViewModel.Instance;
+            DataContext = AntiBrowserSpyViewModel.Instance.TabStartViewModel;
             AntiBrowserSpyViewModel.Instance.TabStartViewModel.ScrollViewer = ScrollViewer;
         }
     }

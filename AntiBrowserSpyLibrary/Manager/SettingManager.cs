@@ -102,7 +102,7 @@ namespace AntiBrowserSpyLibrary.Manager
 
         /// <summary>
         /// AutoStart: the BrowserMask agent starts with Windows. Silverlight: elevated-trust apps in
-        /// the browser. FlashPlayer: local storage allowed.
+        /// the browser (a machine policy). FlashPlayer: local storage allowed.
         /// </summary>
         public static bool CheckGlobalSetting(SettingType type, bool value)
         {
@@ -114,7 +114,7 @@ namespace AntiBrowserSpyLibrary.Manager
                         current = key?.GetValue(AutoStartName) != null;
                     break;
                 case SettingType.Silverlight:
-                    using (var key = Registry.CurrentUser.OpenSubKey(SilverlightKey))
+                    using (var key = Registry.LocalMachine.OpenSubKey(SilverlightKey))
                         current = Convert.ToInt32(key?.GetValue("AllowElevatedTrustAppsInBrowser") ?? 0) != 0;
                     break;
                 case SettingType.FlashPlayer:
@@ -141,7 +141,7 @@ namespace AntiBrowserSpyLibrary.Manager
                     }
                     break;
                 case SettingType.Silverlight:
-                    using (var key = Registry.CurrentUser.CreateSubKey(SilverlightKey))
+                    using (var key = Registry.LocalMachine.CreateSubKey(SilverlightKey))
                         key.SetValue("AllowElevatedTrustAppsInBrowser", value ? 1 : 0, RegistryValueKind.DWord);
                     break;
                 case SettingType.FlashPlayer:

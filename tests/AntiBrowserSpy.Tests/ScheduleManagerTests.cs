@@ -47,7 +47,7 @@ namespace AntiBrowserSpy.Tests
 
             Assert.True(ScheduleManager.IsCleanupTaskActive());
             string task = Task("AntiBrowserSpyCleanup");
-            Assert.Contains("/SC WEEKLY /MO 1 /D MON,WED /ST 14:30", task);
+            Assert.Contains("/SC WEEKLY /MO 1 /D MON,WED /ST 14:30 /RL HIGHEST", task);
             Assert.Contains("AntiBrowserSpy.exe\" /cleanup", task);
             var saved = TimingPoint.LoadTimingPoint(TimingPointType.Task);
             Assert.Equal(Chrome, saved.BrowserTypes);

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows;
 using AbSettings;
-using AntiBrowserSpyLibrary.Manager;
 using BrowserMask.View;
 using BrowserMask.ViewModel.SettingViewModels;
 
@@ -28,10 +27,7 @@ namespace BrowserMask
         /// <summary>Removes the user-agent mask from every browser the agent watches.</summary>
         public static void DisableUserAgentChanges()
         {
-            foreach (var type in TabBrowserMaskViewModel.InstalledBrowser)
-            {
-                SettingManager.SetUserAgentSetting(type, false);
-            }
+            TabBrowserMaskViewModel.DisableUserAgentChanges();
         }
     }
 }

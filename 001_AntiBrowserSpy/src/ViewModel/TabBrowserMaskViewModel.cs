@@ -1,26 +1,19 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Windows.Input;
-using AbProcessManager;
-using AntiBrowserSpyLibrary.Manager;
 using AntiBrowserSpyLibrary.Utils;
 using BrowserMask.Helper;
 
 namespace AntiBrowserSpy.ViewModel
 {
     /// <summary>
-    /// The browser mask switch: the stored switch the BrowserMask agent reads. Turning it on starts
-    /// the agent; turning it off removes the masks from the browsers the agent masks.
+    /// The browser mask switch: the stored switch the BrowserMask agent reads at its start. A running
+    /// agent is closed and started again so that it follows the switch; otherwise turning it on
+    /// starts the agent. Turning it off removes the masks.
     /// </summary>
     public class TabBrowserMaskViewModel : ViewModelBase<AntiBrowserSpyViewModel>
     {
-        /// <summary>The browsers the BrowserMask agent masks.</summary>
-        private static readonly BrowserType[] AgentBrowsers =
-        {
-            BrowserType.Firefox, BrowserType.Chrome, BrowserType.IE, BrowserType.Telekom, BrowserType.EdgeChromium
-        };
-
         public TabBrowserMaskViewModel(AntiBrowserSpyViewModel antiBrowserSpyViewModel) : base(antiBrowserSpyViewModel)
         {
             ToggleCurrentValueCommand = new RelayCommand(x => CurrentValue = !CurrentValue);
@@ -34,16 +27,21 @@ namespace AntiBrowserSpy.ViewModel
             set
             {
                 BrowserMaskSettings.BrowserMaskEnabled = value;
-                if (value)
+                // The agent reads the switch only at its start: a running one is closed (it ends
+                // with its main window) and started again.
+                var agents = Process.GetProcessesByName("BrowserMask");
+                foreach (var agent in agents)
                 {
-                    if (!ProcessChecker.IsActive("BrowserMask"))
-                        AbGui.Helper.CreateProcess(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrowserMask.exe"), "");
+                    using (agent)
+                    {
+                        agent.CloseMainWindow();
+                        agent.WaitForExit();
+                    }
                 }
-                else
-                {
-                    foreach (var type in AgentBrowsers.Where(InstallManager.IsBrowserInstalled))
-                        SettingManager.SetUserAgentSetting(type, false);
-                }
+                if (agents.Length > 0 || value)
+                    AbGui.Helper.CreateProcess(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrowserMask.exe"), "");
+                if (!value)
+                    BrowserMask.ViewModel.SettingViewModels.TabBrowserMaskViewModel.DisableUserAgentChanges();
                 OnPropertyChanged("CurrentValue");
             }
         }

@@ -200,6 +200,18 @@ namespace BrowserMask.ViewModel.SettingViewModels
             BrowserMaskEnabled = !BrowserMaskEnabled;
         }
 
+        /// <summary>
+        /// Removes the user-agent mask from every browser the agent watches. Holds no WPF type, so
+        /// AntiBrowserSpy calls it without the agent's App.
+        /// </summary>
+        public static void DisableUserAgentChanges()
+        {
+            foreach (var type in InstalledBrowser)
+            {
+                SettingManager.SetUserAgentSetting(type, false);
+            }
+        }
+
         private static List<BrowserType> GetInstalledBrowser()
         {
             var browserTypeList = new List<BrowserType>();

@@ -76,7 +76,7 @@ namespace AntiBrowserSpyLibrary.Browser
                 case BrowserType.IE: return Path.Combine(programs, "Internet Explorer", "iexplore.exe");
                 case BrowserType.Edge: return "microsoft-edge:";
                 case BrowserType.EdgeChromium: return Path.Combine(programs, "Microsoft", "Edge", "Application", "msedge.exe");
-                case BrowserType.Opera: return Path.Combine(programs, "Opera", "launcher.exe");
+                case BrowserType.Opera: return Path.Combine(LocalData, "Programs", "Opera", "launcher.exe");
                 case BrowserType.Safari: return Path.Combine(programs, "Safari", "Safari.exe");
                 case BrowserType.Telekom: return Path.Combine(programs, "t-online.de Browser", "tbrowser.exe");
                 case BrowserType.Chromium: return Path.Combine(LocalData, "Chromium", "Application", "chrome.exe");

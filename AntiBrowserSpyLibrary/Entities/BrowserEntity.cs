@@ -97,6 +97,9 @@ namespace AntiBrowserSpyLibrary.Entities
                 string folder = section.TryGetValue("IsRelative", out relative) && relative == "1"
                     ? Path.Combine(new[] { dataFolder }.Concat(path.Split('/', '\\')).ToArray())
                     : path;
+                // profiles.ini keeps the entries of deleted profiles.
+                if (!Directory.Exists(folder))
+                    continue;
                 string name;
                 yield return new BrowserProfile(BrowserType, section.TryGetValue("Name", out name) ? name : path, folder);
             }

@@ -20,13 +20,13 @@ namespace AntiBrowserSpyLibrary.Manager
     {
         private const string TypedPathsKey = @"Software\Microsoft\Windows\CurrentVersion\Explorer\TypedPaths";
 
-        /// <summary>Names (wildcards allowed) in a Chromium profile folder.</summary>
+        /// <summary>Paths (wildcards allowed in the last name) in a Chromium profile folder.</summary>
         private static readonly Dictionary<BrowserCleaningType, string> ChromiumTargets = new Dictionary<BrowserCleaningType, string>
         {
             { BrowserCleaningType.Cache, "Cache" },
-            { BrowserCleaningType.Cookies, "Cookies" },
+            { BrowserCleaningType.Cookies, Path.Combine("Network", "Cookies") },
             { BrowserCleaningType.History, "History" },
-            { BrowserCleaningType.SessionCookies, "Current Session" },
+            { BrowserCleaningType.SessionCookies, "Sessions" },
             { BrowserCleaningType.LocalStorage, "Local Storage" },
             { BrowserCleaningType.IDB, "IndexedDB" },
             { BrowserCleaningType.DatabaseStorage, "databases" }
@@ -88,8 +88,8 @@ namespace AntiBrowserSpyLibrary.Manager
         public static void CleanBrowser(BrowserEntity browser, IEnumerable<BrowserCleaningType> types)
         {
             var targets = GetTargets(browser.BrowserType);
-            var patterns = types.Where(targets.ContainsKey).Select(x => targets[x]).ToList();
-            if (patterns.Count == 0)
+            var chosen = types.Where(targets.ContainsKey).ToList();
+            if (chosen.Count == 0)
                 return;
             if (InstallManager.IsBrowserActive(browser.BrowserType))
             {
@@ -99,7 +99,7 @@ namespace AntiBrowserSpyLibrary.Manager
             }
             foreach (var profile in browser.Profiles)
             {
-                foreach (string entry in patterns.SelectMany(x => FindEntries(profile.Folder, x)))
+                foreach (string entry in chosen.SelectMany(x => FindEntries(profile, x, targets[x])))
                     Delete(entry);
             }
         }
@@ -138,7 +138,7 @@ namespace AntiBrowserSpyLibrary.Manager
         {
             var profiles = browser.Profiles;
             return GetTargets(browser.BrowserType).Count(x => IsCleaningTypeChecked(browser.BrowserType, x.Key)
-                                                                && profiles.Any(p => FindEntries(p.Folder, x.Value).Any()));
+                                                                && profiles.Any(p => FindEntries(p, x.Key, x.Value).Any()));
         }
 
         private static Dictionary<BrowserCleaningType, string> GetTargets(BrowserType browser)
@@ -157,17 +157,38 @@ namespace AntiBrowserSpyLibrary.Manager
             return "Cleaning." + browser + "." + type;
         }
 
+        /// <summary>
+        /// The entries of the type's target in the profile folder and, for the cache of a profile
+        /// under ApplicationData (Firefox family, Opera), at the same path under LocalApplicationData.
+        /// </summary>
+        private static IEnumerable<string> FindEntries(BrowserProfile profile, BrowserCleaningType type, string target)
+        {
+            var folders = new List<string> { profile.Folder };
+            string roaming = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + Path.DirectorySeparatorChar;
+            if (type == BrowserCleaningType.Cache && profile.Folder.StartsWith(roaming, StringComparison.OrdinalIgnoreCase))
+                folders.Add(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), profile.Folder.Substring(roaming.Length)));
+            return folders.SelectMany(x => FindEntries(Path.Combine(x, Path.GetDirectoryName(target)), Path.GetFileName(target)));
+        }
+
         private static string[] FindEntries(string folder, string pattern)
         {
             return Directory.Exists(folder) ? Directory.GetFileSystemEntries(folder, pattern) : new string[0];
         }
 
+        /// <summary>Deletes the file or folder; one that another program holds open is skipped and logged.</summary>
         private static void Delete(string entry)
         {
-            if (Directory.Exists(entry))
-                Directory.Delete(entry, true);
-            else
-                File.Delete(entry);
+            try
+            {
+                if (Directory.Exists(entry))
+                    Directory.Delete(entry, true);
+                else
+                    File.Delete(entry);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                AbSettings.G.log(ex);
+            }
         }
     }
 }

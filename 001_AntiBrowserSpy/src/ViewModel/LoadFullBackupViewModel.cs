@@ -139,6 +139,26 @@ namespace AntiBrowserSpy.ViewModel
                 browserList.Add(BrowserType.EdgeChromium);
             }
 
+            if (inst.CbChromium.IsChecked.Value)
+            {
+                browserList.Add(BrowserType.Chromium);
+            }
+
+            if (inst.CbChromeBeta.IsChecked.Value)
+            {
+                browserList.Add(BrowserType.ChromeBeta);
+            }
+
+            if (inst.CbChromeDev.IsChecked.Value)
+            {
+                browserList.Add(BrowserType.ChromeDev);
+            }
+
+            if (inst.CbChromeCanary.IsChecked.Value)
+            {
+                browserList.Add(BrowserType.ChromeCanary);
+            }
+
             return browserList;
         }
     }

@@ -73,10 +73,17 @@ namespace AntiBrowserSpy.ViewModel
         private static void WorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             MainWindow.Handle.ToggleProgressBar(false);
-            if ((bool)e.Result)
+            // An exception in DoWork leaves no result; it counts as a failed backup.
+            if (e.Error == null && (bool)e.Result)
             {
                 StandardDialog dialog = new StandardDialog();
                 dialog.SetMessage(AbSettings.G.Language.GetEntry("BackupBuildSuccessful"));
+                dialog.ShowDialog();
+            }
+            else
+            {
+                StandardDialog dialog = new StandardDialog();
+                dialog.SetMessage(AbSettings.G.Language.GetEntry("BackupError"));
                 dialog.ShowDialog();
             }
         }

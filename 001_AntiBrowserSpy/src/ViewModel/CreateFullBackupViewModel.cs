@@ -147,9 +147,8 @@ namespace AntiBrowserSpy.ViewModel
         private static void WorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             MainWindow.Handle.ToggleProgressBar(false);
-            // e.Result is read without checking e.Error, so an exception in DoWork surfaces here
-            // when the result is accessed.
-            var args = (Tuple<bool, string>)e.Result;
+            // An exception in DoWork leaves no result; it counts as a failed backup.
+            var args = e.Error == null ? (Tuple<bool, string>)e.Result : new Tuple<bool, string>(false, null);
             if (args.Item1)
             {
                 AntiBrowserSpyViewModel.Instance.ProgressStatusViewModel.CalculateTabStartSettingStatus();

@@ -221,9 +221,9 @@ namespace AntiBrowserSpy.ViewModel
             BackupManager.UnzipBBUFile(backupFile.FileName, backupFile.UnzipFolder, backupFile.Password);
 
             BrowserObject browserObject = Repacker.GetBrowserObject(backupFile.UnzipFolder);
-            // Unlike the full backup path, a version 1 object with a blank name is still used
-            // here.
-            if (browserObject != null)
+            // As in the full backup path, a version 1 object with a blank name counts as absent,
+            // so the version 2 reader is tried.
+            if (browserObject != null && !string.IsNullOrWhiteSpace(browserObject.browsername))
             {
                 backupFile.Version = 1;
                 backupFile.BrowserObjects.Add(browserObject);

@@ -483,8 +483,10 @@ namespace AntiBrowserSpy.ViewModel
             var executable = StaticBrowserProperties.GetBrowserExecutable(TutorialBrowserType);
             // The URL is wrapped in quotes so the browser receives it as a single argument even if
             // it contains spaces or ampersands.
-            var p = new Process() { StartInfo = { UseShellExecute = true, FileName = executable, Arguments = "\"" + url + "\"" } };
-            p.Start();
+            using (var p = new Process() { StartInfo = { UseShellExecute = true, FileName = executable, Arguments = "\"" + url + "\"" } })
+            {
+                p.Start();
+            }
             // After the page is opened the tutorial moves forward on its own, using the same limit
             // check as the Next button.
             if (NextTabItemCommand.CanExecute(obj)) NextTabItemCommand.Execute(obj);
@@ -495,8 +497,10 @@ namespace AntiBrowserSpy.ViewModel
             string url = Tracking.GetRemovalUrlForBrowserType(TutorialBrowserType);
 
             string executable = StaticBrowserProperties.GetBrowserExecutable(TutorialBrowserType);
-            var p = new Process() { StartInfo = { UseShellExecute = true, FileName = executable, Arguments = "\"" + url + "\"" } };
-            p.Start();
+            using (var p = new Process() { StartInfo = { UseShellExecute = true, FileName = executable, Arguments = "\"" + url + "\"" } })
+            {
+                p.Start();
+            }
         }
 
         private void ToggleSocialBlockInfos(object obj)

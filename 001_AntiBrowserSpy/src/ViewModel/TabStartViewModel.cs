@@ -220,7 +220,8 @@ namespace AntiBrowserSpy.ViewModel
 
                             // Hide the Progress Bar
                             MainWindow.Handle.ToggleProgressBar(false);
-                        });
+                        },
+                        TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private static void GoToBrowserProtectionTab(object obj)

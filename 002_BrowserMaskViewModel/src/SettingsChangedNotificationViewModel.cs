@@ -80,7 +80,7 @@ namespace BrowserMask.ViewModel
         private void Optimize(object obj)
         {
             // Settings are restored off the UI thread; the continuation runs whether or not that
-            // task faulted.
+            // task faulted, and a failed restore is logged and not shown as optimized.
             Task.Factory.StartNew(() =>
             {
                 foreach (BrowserEntity browserEntity in BrowserEntities)
@@ -89,7 +89,11 @@ namespace BrowserMask.ViewModel
                 }
             }).ContinueWith(d =>
             {
-                if (BrowserMaskSettings.ShowOptimizedNotification)
+                if (d.IsFaulted)
+                {
+                    G.log(d.Exception);
+                }
+                else if (BrowserMaskSettings.ShowOptimizedNotification)
                 {
                     // Shows the settings collected at construction time, even if a browser changed
                     // again while the notification was open.

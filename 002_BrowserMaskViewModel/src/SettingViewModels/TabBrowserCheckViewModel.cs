@@ -122,15 +122,21 @@ namespace BrowserMask.ViewModel.SettingViewModels
             _waitForBrowserTimer.Elapsed += (d, e) =>
             {
                 // Stopped before showing, so the timer fires once per batch and the next report
-                // can restart it.
-                _waitForBrowserTimer.Stop();
-                _waitForBrowserTimer.Enabled = false;
+                // can restart it. The sender is used because switching the check off drops the
+                // field.
+                ((Timer)d).Stop();
+                ((Timer)d).Enabled = false;
 
-                if (_actualBrowser.Count > 0)
+                // Copied and cleared under the lock that reports add under, then shown outside it.
+                List<BrowserEntity> browsers;
+                lock (_timerLock)
                 {
-                    // Passes a copy because the shared list is cleared immediately afterwards.
-                    _browserMaskViewModel.NotificationManager.ShowNotification(new List<BrowserEntity>(_actualBrowser));
+                    browsers = new List<BrowserEntity>(_actualBrowser);
                     _actualBrowser.Clear();
+                }
+                if (browsers.Count > 0)
+                {
+                    _browserMaskViewModel.NotificationManager.ShowNotification(browsers);
                 }
             };
         }
@@ -139,45 +145,55 @@ namespace BrowserMask.ViewModel.SettingViewModels
         {
             if (OptimizeAutomatically)
             {
-                foreach (var profile in browserEntity.Profiles)
+                lock (_actualBrowserSettings)
                 {
-                    foreach (BrowserSetting browserSetting in profile.Settings.Where(x => (!x.IsSetToPreferredValue)))
+                    foreach (var profile in browserEntity.Profiles)
                     {
-                        // One entry per browser type and setting type, even across profiles and
-                        // across several reports before the continuation clears the list.
-                        if (!_actualBrowserSettings.Any(x => (x.BrowserType == browserSetting.BrowserType && x.SettingType == browserSetting.SettingType)))
+                        foreach (BrowserSetting browserSetting in profile.Settings.Where(x => (!x.IsSetToPreferredValue)))
                         {
-                            _actualBrowserSettings.Add(browserSetting);
+                            // One entry per browser type and setting type, even across profiles and
+                            // across several reports before the continuation clears the list.
+                            if (!_actualBrowserSettings.Any(x => (x.BrowserType == browserSetting.BrowserType && x.SettingType == browserSetting.SettingType)))
+                            {
+                                _actualBrowserSettings.Add(browserSetting);
+                            }
                         }
                     }
                 }
 
-                // The continuation clears the shared list, so settings added by another report
-                // before it runs are shown in this notification and then discarded.
+                // The continuation takes a copy of the shared list and clears it under the lock, so
+                // settings added by another report before it runs are shown in this notification.
+                // A failed restore is logged and not shown as optimized.
                 Task.Factory.StartNew(browserEntity.SetSettingsToPreferred).ContinueWith(d =>
                 {
-                    if (ShowOptimizedNotification)
+                    List<BrowserSetting> settings;
+                    lock (_actualBrowserSettings)
                     {
-                        BrowserMaskViewModel.Instance.NotificationManager.ShowNotification(_actualBrowserSettings);
+                        settings = new List<BrowserSetting>(_actualBrowserSettings);
+                        _actualBrowserSettings.Clear();
                     }
-                    _actualBrowserSettings.Clear();
+                    if (d.IsFaulted)
+                    {
+                        G.log(d.Exception);
+                    }
+                    else if (ShowOptimizedNotification && settings.Count > 0)
+                    {
+                        BrowserMaskViewModel.Instance.NotificationManager.ShowNotification(settings);
+                    }
                 });
             }
             else
             {
-                _actualBrowser.Add(browserEntity);
-
-                // Only the first browser of a batch starts the timer; the lock with the repeated
-                // Enabled check stops two reports from both starting it.
-                if (_actualBrowser.Count == 1 && !_waitForBrowserTimer.Enabled)
+                // Only the first browser of a batch starts the timer; adding and counting under
+                // the lock stops two reports from both counting two and neither starting it.
+                lock (_timerLock)
                 {
-                    lock (_timerLock)
+                    _actualBrowser.Add(browserEntity);
+
+                    if (_actualBrowser.Count == 1 && !_waitForBrowserTimer.Enabled)
                     {
-                        if (!_waitForBrowserTimer.Enabled)
-                        {
-                            _waitForBrowserTimer.Enabled = true;
-                            _waitForBrowserTimer.Start();
-                        }
+                        _waitForBrowserTimer.Enabled = true;
+                        _waitForBrowserTimer.Start();
                     }
                 }
             }

@@ -29,6 +29,8 @@ namespace BrowserMask.ViewModel.SettingViewModels
         private bool _initializing;
         private BrowserObserver _browserObserver;
         private BrowserSettingsChanger _browserSettingsChanger;
+        // Each start or stop runs after the one before it.
+        private Task _maskTask = Task.CompletedTask;
 
         /// <summary>
         /// Computed once on first access and cached for the process, so a browser installed later
@@ -141,7 +143,7 @@ namespace BrowserMask.ViewModel.SettingViewModels
             // Suppresses log entries while the observer is being set up, including the closed
             // events raised by CheckBrowserStatus.
             _initializing = true;
-            Task.Factory.StartNew(() =>
+            _maskTask = _maskTask.ContinueWith(t =>
             {
                 // Marks every installed browser as closed first so the state icons start from a
                 // known value before the observer reports.
@@ -179,15 +181,15 @@ namespace BrowserMask.ViewModel.SettingViewModels
         private void DeactivateBrowserMask()
         {
             _initializing = true;
-            Task.Factory.StartNew(() =>
+            _maskTask = _maskTask.ContinueWith(t =>
             {
-                // Assumes InitBrowserMask created the observer and changer; deactivating first
-                // would hit null references.
+                // Runs after the start before it has created the observer and changer.
                 _browserObserver.Stop();
                 _browserSettingsChanger.Active = false;
                 App.DisableUserAgentChanges();
             }).ContinueWith(d =>
             {
+                if (d.IsFaulted) G.log(d.Exception);
                 // Runs on the captured synchronization context because Items is bound to the UI
                 // and must be changed on its thread.
                 Items.Clear();

@@ -30,7 +30,7 @@ namespace AntiBrowserSpy.Tests
             string root = Directory.GetParent(System.AppDomain.CurrentDomain.BaseDirectory).FullName;
             while (!File.Exists(Path.Combine(root, "AntiBrowserSpy.sln")))
                 root = Directory.GetParent(root).FullName;
-            string source = Path.Combine(root, "001_AntiBrowserSpy", "src");
+            string source = Path.Combine(root, "AntiBrowserSpy");
             var patterns = new[]
             {
                 new Regex("Language\\.GetEntry\\(\"([^\"]+)\"\\s*[,)]"),

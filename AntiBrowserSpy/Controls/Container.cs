@@ -61,10 +61,10 @@ namespace AntiBrowserSpy.Controls
 			container.RowDefinitions.Add(new RowDefinition());
 
 			//header rect
-			var orangeRect = new Rectangle();
-			orangeRect.SetResourceReference(Shape.FillProperty, "AbsGreen");
-			container.Children.Add(orangeRect);
-			Grid.SetRow(orangeRect, 0);
+			var headerRect = new Rectangle();
+			headerRect.SetResourceReference(Shape.FillProperty, "AbsGreen");
+			container.Children.Add(headerRect);
+			Grid.SetRow(headerRect, 0);
 
 			//title
 			TitleTextBlock.Name = "title";

@@ -31,7 +31,7 @@ namespace AntiBrowserSpy.Converters
             // Outside the summary, the leading text keeps the inherited colour.
             if (isSummary)
             {
-                r1.Foreground = (Brush) Brushes.White;
+                r1.Foreground = Brushes.White;
             }
             p1.Inlines.Add(r1);
             if (boolean)
@@ -44,7 +44,7 @@ namespace AntiBrowserSpy.Converters
                 r2.SetBinding(Run.TextProperty, binding1);
                 if (isSummary)
                 {
-                    r2.Foreground = (Brush)Brushes.White;
+                    r2.Foreground = Brushes.White;
                 }
                 else
                 {
@@ -63,7 +63,7 @@ namespace AntiBrowserSpy.Converters
                 r2.SetBinding(Run.TextProperty, binding1);
                 if (isSummary)
                 {
-                    r2.Foreground = (Brush)Brushes.White;
+                    r2.Foreground = Brushes.White;
                 }
                 else
                 {

@@ -46,7 +46,7 @@ namespace AntiBrowserSpy.Converters
 
                 // An unset count defaults to 1, which also hides the button. For example, closed
                 // with a count of 0 gives Visible, and closed with a count of 2 gives Collapsed.
-                var count = values[1] == DependencyProperty.UnsetValue ? (int) 1 : (int) values[1];
+                var count = values[1] == DependencyProperty.UnsetValue ? 1 : (int) values[1];
 
                 if (isOpened)
                     return Visibility.Collapsed;

@@ -48,12 +48,12 @@ namespace AntiBrowserSpy.Converters
             // Null and empty text hide the element.
             if (value == null)
                 return Visibility.Collapsed;
-            var str1 = value.ToString();
-            if (String.IsNullOrEmpty(str1))
+            var text = value.ToString();
+            if (String.IsNullOrEmpty(text))
                 return Visibility.Collapsed;
             // The value goes through ToString and Int32.Parse, so both ints and numeric strings
             // work. Non-numeric text throws.
-            var i = Int32.Parse(str1);
+            var i = Int32.Parse(text);
 
             // For scroll bars, a positive count hides the bar and zero or less leaves it on Auto.
             if (targetType == typeof (ScrollBarVisibility))

@@ -47,11 +47,11 @@ namespace AntiBrowserSpy.Converters
             // Null and empty text show the element, whereas a parsed zero collapses it.
             if (value == null)
                 return Visibility.Visible;
-            var str1 = value.ToString();
-            if (String.IsNullOrEmpty(str1))
+            var text = value.ToString();
+            if (String.IsNullOrEmpty(text))
                 return Visibility.Visible;
             // Both ints and numeric strings are accepted. Non-numeric text throws.
-            var i = Int32.Parse(str1);
+            var i = Int32.Parse(text);
 
             // For scroll bars, a positive count gives Auto and zero or less gives Hidden.
             if (targetType == typeof(ScrollBarVisibility))

@@ -27,8 +27,8 @@ namespace AntiBrowserSpy.Dialogs
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
                 DataContext = new ViewModel.CreateFullBackupViewModel();
-                this.passwordBox1.PasswordChanged += new RoutedEventHandler(PasswordChanged1);
-                this.passwordBox2.PasswordChanged += new RoutedEventHandler(PasswordChanged2);
+                this.passwordBox1.PasswordChanged += PasswordChanged1;
+                this.passwordBox2.PasswordChanged += PasswordChanged2;
             }
             SaveFullBackup = this;
         }

@@ -49,7 +49,7 @@ namespace AntiBrowserSpy.View
 
         public void InitialApplicationStartCheck()
         {
-            ((ClosingBrowserViewModel) (DataContext)).InitialApplicationStartCheck();
+            ((ClosingBrowserViewModel)DataContext).InitialApplicationStartCheck();
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace AntiBrowserSpy.ViewModel
                 permission = true;
                 foreach (BrowserEntity entity in Browsers)
                 {
-                    if (AntiBrowserSpyLibrary.Manager.InstallManager.IsBrowserActive(entity.BrowserType))
+                    if (InstallManager.IsBrowserActive(entity.BrowserType))
                     {
                         permission = false;
                     }

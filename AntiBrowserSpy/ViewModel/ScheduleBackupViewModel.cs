@@ -244,9 +244,8 @@ namespace AntiBrowserSpy.ViewModel
                             {
                                 // Walks all seven DayOfWeek values so each day checkbox is set to
                                 // checked or unchecked explicitly.
-                                foreach (var en in Enum.GetValues(typeof(DayOfWeek)))
+                                foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
                                 {
-                                    var day = (DayOfWeek)en;
                                     switch (day)
                                     {
                                         case DayOfWeek.Sunday:

@@ -112,7 +112,7 @@ namespace AntiBrowserSpy.ViewModel
                 // run.
                 if (_timeContainer != null)
                 {
-                    this.Model.GetContainerData(_timeContainer);
+                    this.Model.SetContainerData(_timeContainer);
                 }
 
                 return _timeContainer;

@@ -37,7 +37,7 @@ namespace AntiBrowserSpy.Controls.Pages
         }
 
         /// <summary>Gives the container the values the time controls show.</summary>
-        public void GetContainerData(TimeContainer container)
+        public void SetContainerData(TimeContainer container)
         {
             TimeInterval.FillContainer(container);
         }

@@ -160,27 +160,27 @@ namespace AntiBrowserSpy.Controls.Tabs
 
       public void SetupSecurity()
       {
-         var analyticsTabHeader = new SubTabHeader();
+         var securityTabHeader = new SubTabHeader();
          var bind = new Binding("CommonSecurity")
          {
             Source = LanguageStrings.Instance
          };
 
-         analyticsTabHeader.SetBinding(SubTabHeader.TitleProperty, bind);
-         analyticsTabHeader.SetBinding(ToolTipProperty, bind);
-         analyticsTabHeader.Icon = new CommonSecurity
+         securityTabHeader.SetBinding(SubTabHeader.TitleProperty, bind);
+         securityTabHeader.SetBinding(ToolTipProperty, bind);
+         securityTabHeader.Icon = new CommonSecurity
          {
             Color = Brushes.Black,
             MouseOverColor = Brushes.White
          };
 
-         var analyticsTab = new TabItem
+         var securityTab = new TabItem
          {
-            Header = analyticsTabHeader,
+            Header = securityTabHeader,
             Content = new SecurityPage()
          };
 
-         TabControl.Items.Add(analyticsTab);
+         TabControl.Items.Add(securityTab);
       }
    }
 }

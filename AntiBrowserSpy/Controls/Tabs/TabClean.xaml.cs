@@ -127,27 +127,27 @@ namespace AntiBrowserSpy.Controls.Tabs
 
       public void SetupMruPage()
       {
-         var statusCleanupTabHeader = new SubTabHeader();
+         var mruTabHeader = new SubTabHeader();
          var bind = new Binding("SystemTab")
          {
             Source = LanguageStrings.Instance
          };
 
-         statusCleanupTabHeader.SetBinding(SubTabHeader.TitleProperty, bind);
-         statusCleanupTabHeader.SetBinding(ToolTipProperty, bind);
-         statusCleanupTabHeader.Icon = new Analytics
+         mruTabHeader.SetBinding(SubTabHeader.TitleProperty, bind);
+         mruTabHeader.SetBinding(ToolTipProperty, bind);
+         mruTabHeader.Icon = new Analytics
          {
             Color = Brushes.Black,
             MouseOverColor = Brushes.White
          };
 
-         var cleaningTab = new TabItem
+         var mruTab = new TabItem
          {
-            Header = statusCleanupTabHeader,
+            Header = mruTabHeader,
             Content = new MruPage()
          };
 
-         TabControl.Items.Add(cleaningTab);
+         TabControl.Items.Add(mruTab);
       }
    }
 

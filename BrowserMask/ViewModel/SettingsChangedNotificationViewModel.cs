@@ -87,11 +87,11 @@ namespace BrowserMask.ViewModel
                 {
                     browserEntity.SetSettingsToPreferred();
                 }
-            }).ContinueWith(d =>
+            }).ContinueWith(task =>
             {
-                if (d.IsFaulted)
+                if (task.IsFaulted)
                 {
-                    G.log(d.Exception);
+                    G.log(task.Exception);
                 }
                 else if (BrowserMaskSettings.ShowOptimizedNotification)
                 {

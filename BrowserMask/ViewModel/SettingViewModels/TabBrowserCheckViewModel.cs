@@ -24,8 +24,8 @@ namespace BrowserMask.ViewModel.SettingViewModels
     {
         private readonly BrowserMaskViewModel _browserMaskViewModel;
         private BrowserCheck _browserCheck;
-        private readonly List<BrowserEntity> _actualBrowser = new List<BrowserEntity>();
-        private readonly List<BrowserSetting> _actualBrowserSettings = new List<BrowserSetting>();
+        private readonly List<BrowserEntity> _pendingBrowsers = new List<BrowserEntity>();
+        private readonly List<BrowserSetting> _pendingBrowserSettings = new List<BrowserSetting>();
         private readonly object _timerLock = new object();
         private Timer _waitForBrowserTimer;
         private bool _browserCheckRunning;
@@ -110,7 +110,7 @@ namespace BrowserMask.ViewModel.SettingViewModels
         private void InitBrowserCheck()
         {
             _browserCheckRunning = true;
-            _browserCheck = new BrowserCheck(new List<BrowserType>() { BrowserType.Chrome, BrowserType.ChromeCanary, BrowserType.IE, BrowserType.Firefox, BrowserType.Telekom, BrowserType.ChromeBeta, BrowserType.ChromeDev, AntiBrowserSpyLibrary.Utils.BrowserType.EdgeChromium});
+            _browserCheck = new BrowserCheck(new List<BrowserType>() { BrowserType.Chrome, BrowserType.ChromeCanary, BrowserType.IE, BrowserType.Firefox, BrowserType.Telekom, BrowserType.ChromeBeta, BrowserType.ChromeDev, BrowserType.EdgeChromium});
             _browserCheck.ActionRequired += BrowserCheckOnActionRequired;
             _browserCheck.Start();
 
@@ -119,20 +119,20 @@ namespace BrowserMask.ViewModel.SettingViewModels
             _waitForBrowserTimer = new Timer();
             _waitForBrowserTimer.Interval = 2000;
             _waitForBrowserTimer.Enabled = false;
-            _waitForBrowserTimer.Elapsed += (d, e) =>
+            _waitForBrowserTimer.Elapsed += (sender, e) =>
             {
                 // Stopped before showing, so the timer fires once per batch and the next report
                 // can restart it. The sender is used because switching the check off drops the
                 // field.
-                ((Timer)d).Stop();
-                ((Timer)d).Enabled = false;
+                ((Timer)sender).Stop();
+                ((Timer)sender).Enabled = false;
 
                 // Copied and cleared under the lock that reports add under, then shown outside it.
                 List<BrowserEntity> browsers;
                 lock (_timerLock)
                 {
-                    browsers = new List<BrowserEntity>(_actualBrowser);
-                    _actualBrowser.Clear();
+                    browsers = new List<BrowserEntity>(_pendingBrowsers);
+                    _pendingBrowsers.Clear();
                 }
                 if (browsers.Count > 0)
                 {
@@ -145,7 +145,7 @@ namespace BrowserMask.ViewModel.SettingViewModels
         {
             if (OptimizeAutomatically)
             {
-                lock (_actualBrowserSettings)
+                lock (_pendingBrowserSettings)
                 {
                     foreach (var profile in browserEntity.Profiles)
                     {
@@ -153,9 +153,9 @@ namespace BrowserMask.ViewModel.SettingViewModels
                         {
                             // One entry per browser type and setting type, even across profiles and
                             // across several reports before the continuation clears the list.
-                            if (!_actualBrowserSettings.Any(x => (x.BrowserType == browserSetting.BrowserType && x.SettingType == browserSetting.SettingType)))
+                            if (!_pendingBrowserSettings.Any(x => (x.BrowserType == browserSetting.BrowserType && x.SettingType == browserSetting.SettingType)))
                             {
-                                _actualBrowserSettings.Add(browserSetting);
+                                _pendingBrowserSettings.Add(browserSetting);
                             }
                         }
                     }
@@ -164,17 +164,17 @@ namespace BrowserMask.ViewModel.SettingViewModels
                 // The continuation takes a copy of the shared list and clears it under the lock, so
                 // settings added by another report before it runs are shown in this notification.
                 // A failed restore is logged and not shown as optimized.
-                Task.Factory.StartNew(browserEntity.SetSettingsToPreferred).ContinueWith(d =>
+                Task.Factory.StartNew(browserEntity.SetSettingsToPreferred).ContinueWith(task =>
                 {
                     List<BrowserSetting> settings;
-                    lock (_actualBrowserSettings)
+                    lock (_pendingBrowserSettings)
                     {
-                        settings = new List<BrowserSetting>(_actualBrowserSettings);
-                        _actualBrowserSettings.Clear();
+                        settings = new List<BrowserSetting>(_pendingBrowserSettings);
+                        _pendingBrowserSettings.Clear();
                     }
-                    if (d.IsFaulted)
+                    if (task.IsFaulted)
                     {
-                        G.log(d.Exception);
+                        G.log(task.Exception);
                     }
                     else if (ShowOptimizedNotification && settings.Count > 0)
                     {
@@ -188,9 +188,9 @@ namespace BrowserMask.ViewModel.SettingViewModels
                 // the lock stops two reports from both counting two and neither starting it.
                 lock (_timerLock)
                 {
-                    _actualBrowser.Add(browserEntity);
+                    _pendingBrowsers.Add(browserEntity);
 
-                    if (_actualBrowser.Count == 1 && !_waitForBrowserTimer.Enabled)
+                    if (_pendingBrowsers.Count == 1 && !_waitForBrowserTimer.Enabled)
                     {
                         _waitForBrowserTimer.Enabled = true;
                         _waitForBrowserTimer.Start();

@@ -171,7 +171,7 @@ namespace BrowserMask.ViewModel.SettingViewModels
                     _browserSettingsChanger.Active = true;
                 }
             })
-            .ContinueWith(d =>
+            .ContinueWith(task =>
             {
                 // The continuation runs on a pool thread and also after a failed start.
                 _initializing = false;
@@ -187,9 +187,9 @@ namespace BrowserMask.ViewModel.SettingViewModels
                 _browserObserver.Stop();
                 _browserSettingsChanger.Active = false;
                 App.DisableUserAgentChanges();
-            }).ContinueWith(d =>
+            }).ContinueWith(task =>
             {
-                if (d.IsFaulted) G.log(d.Exception);
+                if (task.IsFaulted) G.log(task.Exception);
                 // Runs on the captured synchronization context because Items is bound to the UI
                 // and must be changed on its thread.
                 Items.Clear();
@@ -217,11 +217,11 @@ namespace BrowserMask.ViewModel.SettingViewModels
         private static List<BrowserType> GetInstalledBrowser()
         {
             var browserTypeList = new List<BrowserType>();
-            foreach (var rs in _supportedBrowser)
+            foreach (var browserType in _supportedBrowser)
             {
-                if (InstallManager.IsBrowserInstalled(rs))
+                if (InstallManager.IsBrowserInstalled(browserType))
                 {
-                    browserTypeList.Add(rs);
+                    browserTypeList.Add(browserType);
                 }
             }
             return browserTypeList;
